@@ -1,12 +1,8 @@
 using DorbeLor.Core.Handlers;
 using DorbeLor.Core.Helpers;
-using DorbeLor.Core.Infrastructure.ErrorHandling;
-using DorbeLor.Core.Infrastructure.Initialization;
-using DorbeLor.Core.Infrastructure.Plugins;
 using DorbeLor.Core.Infrastructure.Repositories;
-using DorbeLor.Core.Routing;
 
-namespace DorbeLor.Core
+namespace DorbeLor
 {
     /// <summary>
     /// Every switch below is a static field read once, when its class is first touched, so changing

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DorbeLor.Core.Filters.PropertyFilters;
 using EPiServer.PlugIn;
 using EPiServer.Core;
 using EPiServer.DataAbstraction;

@@ -1,6 +1,5 @@
 using System.Web.Mvc;
 using DorbeLor.Core.Interfaces.Base;
-using DorbeLor.Core.Interfaces.Shell;
 using EPiServer;
 using EPiServer.Core;
 using EPiServer.ServiceLocation;

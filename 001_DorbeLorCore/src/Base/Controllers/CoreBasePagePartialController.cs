@@ -1,7 +1,6 @@
 using DorbeLor.Core.Interfaces;
 using DorbeLor.Core.Interfaces.Base;
 using DorbeLor.Core.Interfaces.ContentInterfaces;
-using DorbeLor.Core.Interfaces.Shell;
 using EPiServer;
 using EPiServer.Core;
 using EPiServer.ServiceLocation;

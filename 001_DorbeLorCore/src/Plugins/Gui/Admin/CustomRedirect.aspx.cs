@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.Configuration;
 using DorbeLor.Core.Infrastructure.DataStore;
 using DorbeLor.Core.Infrastructure.CustomRedirects;
-using DorbeLor.Core.Infrastructure.DataStore.Helpers.StoreDefinition;
 using EPiServer.Data.Dynamic;
 using System.IO;
 using EPiServer;
