@@ -80,7 +80,6 @@ namespace EPiServer
             {
                 page.PageLink = new PageReference(++_lastId);
                 page.PageGuid = Guid.NewGuid();
-                page.Created = DateTime.Now;
                 _versions[page.PageLink.ID] = new List<PageData>();
             }
             int id = page.PageLink.ID;
@@ -198,6 +197,11 @@ namespace EPiServer
         {
             string language;
             return contentLink != null && _masterLanguages.TryGetValue(contentLink.ID, out language) ? language : null;
+        }
+
+        internal bool IsLanguage(string segment)
+        {
+            return _versions.Values.Any(versions => versions.Any(v => v.LanguageBranch == segment));
         }
 
         internal PageReference FindByGuid(Guid guid)

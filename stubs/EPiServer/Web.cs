@@ -75,45 +75,6 @@ namespace EPiServer
             return _authority + Path + query;
         }
     }
-
-    /// <summary>The CMS application; the host's start lives here.</summary>
-    public class Global : HttpApplication
-    {
-        private static readonly Web.UrlRewriteProvider _urlRewriteProvider = new Web.UrlRewriteProvider();
-
-        public static Web.UrlRewriteProvider UrlRewriteProvider
-        {
-            get { return _urlRewriteProvider; }
-        }
-
-        /// <summary>Registers a fresh set of the host's services with an empty content store holding only the root and the waste basket.</summary>
-        public static void RegisterServices()
-        {
-            var container = new ServiceContainer();
-            var store = new DataFactory();
-            container.Register<IContentLoader>(store);
-            container.Register<IContentRepository>(store);
-            container.Register<IContentEvents>(store);
-            var contentTypes = new DataAbstraction.PageTypeRepository();
-            container.Register(contentTypes);
-            container.Register<DataAbstraction.IContentTypeRepository>(contentTypes);
-            container.Register<DataAbstraction.IPropertyDefinitionRepository>(contentTypes);
-            container.Register(new DataAbstraction.ContentTypeModelRepository());
-            var templates = new DataAbstraction.TemplateModelRepository();
-            container.Register(templates);
-            container.Register(new Web.TemplateResolver(templates));
-            container.Register(new Web.Routing.PageRouteHelper());
-            ServiceLocator.SetLocator(container);
-
-            var root = new PageData { PageName = "Root", VisibleInMenu = false };
-            store.Save(root, SaveAction.Publish);
-            ContentReference.RootPage = root.PageLink;
-            var wasteBasket = new PageData { PageName = "Recycle Bin", ParentLink = root.PageLink, VisibleInMenu = false, URLSegment = "recycle-bin" };
-            store.Save(wasteBasket, SaveAction.Publish);
-            ContentReference.WasteBasket = wasteBasket.PageLink;
-            ContentReference.StartPage = root.PageLink;
-        }
-    }
 }
 
 namespace EPiServer.Configuration

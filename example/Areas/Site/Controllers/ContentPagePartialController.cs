@@ -1,0 +1,17 @@
+using System.Web.Mvc;
+using DorbeLor.Core.Base.Controllers;
+using DorbeLor.Example.Models;
+
+namespace DorbeLor.Example.Areas.Site.Controllers
+{
+    /// <summary>
+    /// Renders a page as an item in a list; registered as a partial template by BasePagePartialControllerInitializer.
+    /// </summary>
+    public class ContentPagePartialController : CoreBasePagePartialController<ContentPage>
+    {
+        public ActionResult Index(ContentPage currentPage)
+        {
+            return PartialView(currentPage);
+        }
+    }
+}
