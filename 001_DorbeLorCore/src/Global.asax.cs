@@ -1,6 +1,11 @@
 using System;
+using System.Web;
+using System.Web.Configuration;
 using EPiServer.PlugIn;
+using DorbeLor.Core.Infrastructure;
+using DorbeLor.Core.Infrastructure.CustomRedirects;
 using DorbeLor.Core.Infrastructure.Interfaces.Repositories;
+using DorbeLor.Core.Infrastructure.Providers;
 using Configuration = DorbeLor.Configuration;
 using EPiServer;
 
@@ -11,6 +16,43 @@ namespace DorbeLor.Core
         protected Global()
         {
         }
+
+        #region REQUEST HANDLING
+        protected void Application_BeginRequest(object sender, EventArgs e)
+        {
+            if (Configuration.Core.CustomRedirects.Enabled && Configuration.Core.CustomRedirects.OverrideExistingUrls)
+                CustomRedirectHandler.Current.TryRedirect(false);
+        }//eof method
+
+        protected void Application_Error(object sender, EventArgs e)
+        {
+            Exception exception = Server.GetLastError();
+            if (Configuration.Core.ErrorHandling.LogExceptions)
+                new ExceptionLogProvider().LogException(exception);
+            // With custom error handling on, the status code is left to Application_EndRequest instead
+            // of the framework's own error redirect.
+            if (Configuration.Core.ErrorHandling.CustomErrorsEnabled)
+            {
+                Server.ClearError();
+                Response.StatusCode = exception is HttpException ? ((HttpException)exception).GetHttpCode() : 500;
+            }
+        }//eof method
+
+        protected void Application_EndRequest(object sender, EventArgs e)
+        {
+            if (Configuration.Core.ErrorHandling.LogHttpExceptions && HttpExceptionHandler.StatusCodeIsException(Response.StatusCode))
+                new ExceptionLogProvider().LogHttpException(Context);
+            if (Configuration.Core.ErrorHandling.CustomErrorsEnabled)
+            {
+                var customErrors = (CustomErrorsSection)WebConfigurationManager.GetSection("system.web/customErrors");
+                new HttpExceptionHandler
+                {
+                    ErrorPage404Url = customErrors.Errors["404"] != null ? customErrors.Errors["404"].Redirect : null,
+                    ErrorPage500Url = customErrors.Errors["500"] != null ? customErrors.Errors["500"].Redirect : null
+                }.HandleStatusCode(Response);
+            }
+        }//eof method
+        #endregion REQUEST HANDLING
 
         #region GLOBAL-WIDE HELPERS
         /// <summary>

@@ -54,10 +54,14 @@ namespace DorbeLor.Core.Helpers
             // The request is synchronous and the whole body is read into memory. Error status
             // codes surface as a WebException from GetResponse.
             WebRequest request = WebRequest.Create(url);
-            Stream receiveStream = request.GetResponse().GetResponseStream();
-            StreamReader readStream = new StreamReader(receiveStream);
+            // The response is closed so that its connection goes back to the pool.
+            using (WebResponse response = request.GetResponse())
+            {
+                Stream receiveStream = response.GetResponseStream();
+                StreamReader readStream = new StreamReader(receiveStream);
 
-            return readStream.ReadToEnd();
+                return readStream.ReadToEnd();
+            }
         }
     }
 }

@@ -85,7 +85,7 @@ namespace DorbeLor.Core.Infrastructure
                 // A matching custom redirect is tried before the 404 page is written.
                 case (int)HttpStatusCode.NotFound:
                     //custom redirects helper
-                    CustomRedirectHandler.Current.TryRedirect(true);
+                    if (CustomRedirectHandler.Current.TryRedirect(true)) break;
 
                     //redirect to error page
                     SetResponse(response, ErrorPage404Url, statusCode);

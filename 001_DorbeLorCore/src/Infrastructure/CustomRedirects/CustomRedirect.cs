@@ -62,6 +62,8 @@ namespace DorbeLor.Core.Infrastructure.CustomRedirects
             _wildCardSkipAppend = redirect._wildCardSkipAppend;
             _requestCount = redirect._requestCount;
             _matchStart = redirect._matchStart;
+            _overrideExisting = redirect._overrideExisting;
+            _maintainQuerystring = redirect._maintainQuerystring;
         }
 
         /// <summary>

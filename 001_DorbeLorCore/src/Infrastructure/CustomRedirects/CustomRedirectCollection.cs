@@ -95,9 +95,9 @@ namespace DorbeLor.Core.Infrastructure.CustomRedirects
                                 {
                                     // A copy is changed so the stored rule keeps its target. For
                                     // example, the rule "/old" to "/new" with the request
-                                    // "/old/page" returns "/new/old/page".
+                                    // "/old/page" returns "/new/page".
                                     CustomRedirect redirectToReturn = new CustomRedirect(redirectRule);
-                                    redirectToReturn.NewUrl = redirectToReturn.NewUrl + oldUrl;
+                                    redirectToReturn.NewUrl = redirectToReturn.NewUrl + oldUrl.Substring(existingKeys.Key.ToString().Length);
                                     return redirectToReturn;
                                 }
                             }

@@ -22,6 +22,7 @@ namespace DorbeLor.Core.Plugins.Gui.Admin.ContentTypeManager
                 return;
             }
             HostingEnvironment.RegisterVirtualPathProvider(new ResourcePathProvider(VirtualPathUtility.ToAbsolute(FilePath), "DorbeLor.Core.Plugins.Gui.Admin.ContentTypeManager.ContentTypeManager.aspx", false));
+            HostingEnvironment.RegisterVirtualPathProvider(new ResourcePathProvider(VirtualPathUtility.ToAbsolute("~/util/DorbeLor/ManageCustomRedirects.aspx"), "DorbeLor.Core.Plugins.Gui.Admin.CustomRedirect.aspx", false));
         }
     }
 }
