@@ -32,12 +32,12 @@ namespace DorbeLor.Tests
             {
                 try
                 {
-                    Get("/");
-                    break;
+                    if (Get("/").Status == HttpStatusCode.OK) break;
                 }
-                catch (WebException) when (DateTime.Now < until && !_run.HasExited)
+                catch (WebException)
                 {
                 }
+                if (DateTime.Now > until || _run.HasExited) throw new InvalidOperationException("The example site did not start.");
             }
         }
 
