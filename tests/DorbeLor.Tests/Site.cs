@@ -1,5 +1,7 @@
 using System.IO;
 using System.Web;
+using System.Web.Mvc;
+using System.Web.Routing;
 using EPiServer;
 using EPiServer.Core;
 using Xunit;
@@ -25,6 +27,22 @@ namespace DorbeLor.Tests
             page.ParentLink = parent == null ? null : parent.ToPageReference();
             DataFactory.Instance.Save(page, SaveAction.Publish);
             return page;
+        }
+
+        /// <summary>A request routed to the page, as the host's content route leaves it, and an HtmlHelper of its view.</summary>
+        public static HtmlHelper Html(PageData page, string url = "http://localhost/")
+        {
+            RequestContext requestContext = Request(url).Request.RequestContext;
+            requestContext.RouteData.Values["currentPage"] = page;
+            requestContext.RouteData.Values["node"] = page.PageLink;
+            requestContext.RouteData.Values["language"] = page.LanguageBranch;
+            var viewContext = new ViewContext { RequestContext = requestContext, HttpContext = requestContext.HttpContext, RouteData = requestContext.RouteData };
+            return new HtmlHelper(viewContext, new ViewDataContainer());
+        }
+
+        private class ViewDataContainer : IViewDataContainer
+        {
+            public ViewDataDictionary ViewData { get; set; }
         }
 
         public static HttpContext Request(string url)

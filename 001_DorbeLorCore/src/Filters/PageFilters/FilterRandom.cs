@@ -32,7 +32,7 @@ namespace DorbeLor.Core.Filters.PageFilters {
             // position we are pulling the value from.
             for (int i = 0, rand; i <= max_count; i++) {
                 // select the random index
-                rand = random.Next(max_count);
+                rand = random.Next(max_count + 1);
 
                 // switch the values at each location
                 var page = pages[rand];
