@@ -277,6 +277,7 @@ namespace EPiServer.Core
         {
             var copy = (PageData)MemberwiseClone();
             copy._properties = new Dictionary<string, object>(_properties, StringComparer.OrdinalIgnoreCase);
+            copy._acl = new AccessControlList { EveryoneAccess = _acl.EveryoneAccess };
             return copy;
         }
     }

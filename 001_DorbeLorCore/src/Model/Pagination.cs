@@ -185,7 +185,6 @@ namespace DorbeLor.Core.Model
                     {
                         Text = PageLinkSeperatorText,
                         NodeType = PaginationNodeType.LinkSeperator,
-                        LinkUrl = GetLinkUrl(i),
                     });
                 }
             }

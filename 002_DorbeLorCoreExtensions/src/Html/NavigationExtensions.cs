@@ -61,9 +61,9 @@ namespace DorbeLor.Core.Extensions.Html
             var index = 0;
 
             // The loop ends when the walk reaches a node without a parent, so the root itself is
-            // never added. Because Count starts at zero and the test uses <=, up to maxParents + 1
-            // links can be collected. A selected node that is the root page yields an empty list.
-            while (parentPages.Count <= maxParents
+            // never added. At most maxParents links are collected. A selected node that is the
+            // root page yields an empty list.
+            while (parentPages.Count < maxParents
                    && selectedNode.ContentLink != ContentReference.RootPage
                    && !ContentReference.IsNullOrEmpty(parent.ParentLink))
             {
