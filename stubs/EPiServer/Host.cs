@@ -78,6 +78,7 @@ namespace EPiServer
                 MethodInfo start = type.GetMethod("Start", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
                 if (start != null) start.Invoke(null, null);
             }
+            HostingEnvironment.RegisterVirtualPathProvider(new Web.Hosting.FileStore());
             RouteTable.Routes.Add(new Route(Configuration.Settings.Instance.UIUrl.ToString().TrimStart('~', '/') + "Admin", new AdminMenuHandler(types)));
             RouteTable.Routes.Add(new ContentRoute());
         }

@@ -106,7 +106,7 @@ namespace EPiServer.Configuration
                 var context = HttpContext.Current;
                 return context == null
                     ? new Uri("http://localhost/")
-                    : new Uri(context.Request.Url.GetLeftPart(UriPartial.Authority) + context.Request.ApplicationPath.TrimEnd('/') + "/");
+                    : new Uri(context.Request.Url.GetLeftPart(UriPartial.Authority) + (context.Request.ApplicationPath ?? "/").TrimEnd('/') + "/");
             }
         }
     }
