@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -19,10 +18,7 @@ namespace DorbeLor.Tests
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "DorbeLor.sln"))) root = Path.GetDirectoryName(root);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = Site.FreePort();
             BaseUrl = "http://127.0.0.1:" + port;
 
             var startInfo = new ProcessStartInfo("bash", Path.Combine(root, "example", "run")) { UseShellExecute = false };

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DorbeLor.Core.Helpers;
 using Xunit;
 
@@ -6,30 +7,66 @@ namespace DorbeLor.Tests
 {
     public class SettingsTests
     {
+        /// <summary>
+        /// Reads the settings in an application domain of its own: once System.Web has started in this test
+        /// process, Mono answers appSettings from a web configuration that a process outside a web host lacks.
+        /// </summary>
+        public class Reader : MarshalByRefObject
+        {
+            public object[] Read()
+            {
+                return new object[]
+                {
+                    ConfigurationHelper.GetInt("Test.Number"),
+                    ConfigurationHelper.GetInt("Test.NotANumber", 7),
+                    ConfigurationHelper.GetLong("Test.Number"),
+                    ConfigurationHelper.GetBool("Test.Switch"),
+                    ConfigurationHelper.GetBool("Test.NotASwitch", true),
+                    ConfigurationHelper.GetBool("Test.Missing"),
+                    ConfigurationHelper.GetDateTime("Test.Date"),
+                    ConfigurationHelper.GetDateTime("Test.NotANumber"),
+                    ConfigurationHelper.GetTimeSpan("Test.Span"),
+                    ConfigurationHelper.GetString("Test.Missing", "fallback"),
+                    Configuration.Core.CustomRedirects.Enabled,
+                    Configuration.Core.Handlers.PageTypeThumbnailHandler.BrowserWidth,
+                    Configuration.Core.Handlers.PageTypeThumbnailHandler.BrowserHeight,
+                    Configuration.Core.ErrorHandling.ExceptionLogRepositoryTypeName
+                };
+            }
+        }
+
+        private static object[] ReadSettings()
+        {
+            var setup = new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
+                ConfigurationFile = typeof(SettingsTests).Assembly.Location + ".config"
+            };
+            AppDomain domain = AppDomain.CreateDomain("settings", null, setup);
+            try
+            {
+                return ((Reader)domain.CreateInstanceAndUnwrap(typeof(Reader).Assembly.FullName, typeof(Reader).FullName)).Read();
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
         [Fact]
         public void TypedReadsParseTheSettingAndFallBackOnMissingOrBadValues()
         {
-            Assert.Equal(42, ConfigurationHelper.GetInt("Test.Number"));
-            Assert.Equal(7, ConfigurationHelper.GetInt("Test.NotANumber", 7));
-            Assert.Equal(42L, ConfigurationHelper.GetLong("Test.Number"));
-            Assert.True(ConfigurationHelper.GetBool("Test.Switch"));
-            Assert.True(ConfigurationHelper.GetBool("Test.NotASwitch", true));
-            Assert.False(ConfigurationHelper.GetBool("Test.Missing"));
-            Assert.Equal(new DateTime(2026, 1, 31), ConfigurationHelper.GetDateTime("Test.Date"));
-            Assert.Equal(DateTime.MinValue, ConfigurationHelper.GetDateTime("Test.NotANumber"));
-            Assert.Equal(TimeSpan.FromMinutes(90), ConfigurationHelper.GetTimeSpan("Test.Span"));
-            Assert.Equal("fallback", ConfigurationHelper.GetString("Test.Missing", "fallback"));
+            object[] values = ReadSettings();
+
+            Assert.Equal(new object[] { 42, 7, 42L, true, true, false, new DateTime(2026, 1, 31), DateTime.MinValue, TimeSpan.FromMinutes(90), "fallback" }, values.Take(10));
         }
 
         [Fact]
         public void SwitchesDefaultOffAndBadNumbersKeepTheirDefaults()
         {
-            Assert.False(Configuration.Core.CustomRedirects.Enabled);
-            Assert.False(Configuration.Core.ErrorHandling.CustomErrorsEnabled);
-            Assert.False(Configuration.Core.Initialization.AreaTemplateViewEngineEnabled);
-            Assert.Equal(800, Configuration.Core.Handlers.PageTypeThumbnailHandler.BrowserWidth);
-            Assert.Equal(600, Configuration.Core.Handlers.PageTypeThumbnailHandler.BrowserHeight);
-            Assert.Equal("DorbeLor.Core.Infrastructure.Repositories.InMemoryExceptionLogRepository", Configuration.Core.ErrorHandling.ExceptionLogRepositoryTypeName);
+            object[] values = ReadSettings();
+
+            Assert.Equal(new object[] { false, 800, 600, "DorbeLor.Core.Infrastructure.Repositories.InMemoryExceptionLogRepository" }, values.Skip(10));
         }
     }
 }

@@ -45,6 +45,15 @@ namespace DorbeLor.Tests
             public ViewDataDictionary ViewData { get; set; }
         }
 
+        public static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
         public static HttpContext Request(string url)
         {
             int query = url.IndexOf('?');
