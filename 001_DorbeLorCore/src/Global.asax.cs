@@ -30,8 +30,8 @@ namespace DorbeLor.Core
             if (Configuration.Core.ErrorHandling.LogExceptions)
                 new ExceptionLogProvider().LogException(exception);
             // With custom error handling on, the status code is left to Application_EndRequest instead
-            // of the framework's own error redirect.
-            if (Configuration.Core.ErrorHandling.CustomErrorsEnabled)
+            // of the framework's own error redirect; CMS and util requests keep the framework's.
+            if (Configuration.Core.ErrorHandling.CustomErrorsEnabled && !new HttpExceptionHandler().IsUtilOrCmsRequest())
             {
                 Server.ClearError();
                 Response.StatusCode = exception is HttpException ? ((HttpException)exception).GetHttpCode() : 500;

@@ -107,7 +107,7 @@ namespace DorbeLor.Core.Infrastructure
         /// Ignores request if the request originates from the Core, which should not be affected by custom errors handling
         /// </summary>
         /// <returns>returns true when request comes from Util or Core (CMS). Otherwise false</returns>
-        private bool IsUtilOrCmsRequest()
+        internal bool IsUtilOrCmsRequest()
         {
             if (HttpContext.Current != null)
             {
