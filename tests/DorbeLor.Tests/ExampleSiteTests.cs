@@ -28,6 +28,17 @@ namespace DorbeLor.Tests
             Assert.Contains("<span>2</span>", html);
         }
 
+        [Fact]
+        public void TransferShowsTheOtherPageInTheSameResponse()
+        {
+            Answer answer = _site.Get("/partials/ContentPagePartial/About");
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, answer.Status);
+            Assert.Contains("<h1>About us</h1>", answer.Body);
+            Assert.Contains("<a href=\"/\">Home</a> &gt;  <span>About</span>", answer.Body);
+            Assert.Contains("<a href=\"/about/team/\">Team</a>", answer.Body);
+        }
+
         private static string[] Titles(string html)
         {
             var matches = Regex.Matches(html, "<a href=\"[^\"]*\">([^<]*)</a>");

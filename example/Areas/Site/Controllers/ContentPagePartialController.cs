@@ -1,5 +1,6 @@
 using System.Web.Mvc;
 using DorbeLor.Core.Base.Controllers;
+using DorbeLor.Core.Helpers;
 using DorbeLor.Example.Models;
 
 namespace DorbeLor.Example.Areas.Site.Controllers
@@ -12,6 +13,14 @@ namespace DorbeLor.Example.Areas.Site.Controllers
         public ActionResult Index(ContentPage currentPage)
         {
             return PartialView(currentPage);
+        }
+
+        /// <summary>
+        /// Shows the About page in this response, without a client redirect.
+        /// </summary>
+        public ActionResult About()
+        {
+            return new ResponseHelper.TransferResult("/about/");
         }
     }
 }
