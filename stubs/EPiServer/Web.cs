@@ -209,10 +209,11 @@ namespace EPiServer.Web.Routing
                 PageData page = context.Request.RequestContext != null
                     ? context.Request.RequestContext.RouteData.Values[RequestContextExtensions.CurrentPageKey] as PageData
                     : null;
+                if (page != null) return page;
                 // A handler that routes the request itself (a rewritten path, as in a server transfer) leaves
                 // the request's route data as it came in: the route table is asked for the current path.
-                RouteData routeData = page == null ? RouteTable.Routes.GetRouteData(new HttpContextWrapper(context)) : null;
-                return routeData != null ? routeData.Values[RequestContextExtensions.CurrentPageKey] as PageData : page;
+                RouteData routeData = RouteTable.Routes.GetRouteData(new HttpContextWrapper(context));
+                return routeData != null ? routeData.Values[RequestContextExtensions.CurrentPageKey] as PageData : null;
             }
         }
     }
