@@ -30,7 +30,7 @@ namespace DorbeLor.Core.Extensions
                        // only pages displayable in menus are visible to visitors
                        return page != null
                               && page.VisibleInMenu 
-                              && page.CheckPublishedStatus(PagePublishedStatus.PublishedIgnoreStopPublish)
+                              && page.CheckPublishedStatus(PagePublishedStatus.Published)
                               && page.GetSecurityDescriptor().HasAccess(htmlHelper.ViewContext.HttpContext.User, AccessLevel.Read)
                               && page.HasTemplate()
                               && !page.PageLink.CompareToIgnoreWorkID(ContentReference.WasteBasket);

@@ -129,17 +129,18 @@ namespace DorbeLor.Core.Extensions
 
             // make sure there is an ID
             var urlBuilder = new UrlBuilder(url.AbsoluteUri);
-            // When the link carries an id query value that differs from the page's own ID, the
-            // page's PageLink is overwritten, which changes the page object the caller passed in.
-            // A non-numeric id makes int.Parse throw.
+            // When the link carries an id query value that differs from the page's own ID, that
+            // page is linked instead; the page passed in is left as it is. A version after an
+            // underscore ("12_345") is left out of the comparison.
+            var pageLink = page.PageLink;
             if (urlBuilder.QueryCollection["id"] != null
-                && int.Parse(urlBuilder.QueryCollection["id"]) != page.PageLink.ID)
+                && int.Parse(urlBuilder.QueryCollection["id"].Split('_')[0]) != page.PageLink.ID)
             {
-                page.PageLink = new PageReference(int.Parse(urlBuilder.QueryCollection["id"]));
+                pageLink = new PageReference(int.Parse(urlBuilder.QueryCollection["id"].Split('_')[0]));
             }
 
             // The rewrite provider updates urlBuilder in place to the friendly external form.
-            Global.UrlRewriteProvider.ConvertToExternal(urlBuilder, page.PageLink, System.Text.Encoding.UTF8);
+            Global.UrlRewriteProvider.ConvertToExternal(urlBuilder, pageLink, System.Text.Encoding.UTF8);
             return urlBuilder.Uri.AbsoluteUri;
         }
 

@@ -16,7 +16,8 @@ namespace DorbeLor.Core.Extensions
         /// </summary>
         public static string StripHtml(this XhtmlString xhtmlString, int maxTextLength = 0, string moreTextMarker = "...")
         {
-            string stripped = xhtmlString.ToString();
+            // An unset property is null and gives an empty string.
+            string stripped = xhtmlString == null ? null : xhtmlString.ToString();
             stripped = HtmlStringHelper.StripHtml(stripped, maxTextLength, moreTextMarker);
             return stripped;
         }

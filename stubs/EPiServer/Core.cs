@@ -124,7 +124,8 @@ namespace EPiServer.Core
 
     public enum PagePublishedStatus
     {
-        PublishedIgnoreStopPublish
+        PublishedIgnoreStopPublish,
+        Published
     }
 
     public class CategoryList : List<int>
@@ -201,6 +202,9 @@ namespace EPiServer.Core
         public Guid PageGuid { get; set; }
         public VersionStatus Status { get; set; }
 
+        /// <summary>When the page stops being published; null for never.</summary>
+        public DateTime? StopPublish { get; set; }
+
         /// <summary>The friendly URL: the URL segments from below the start page down to this page.</summary>
         public string LinkURL
         {
@@ -265,7 +269,8 @@ namespace EPiServer.Core
 
         public bool CheckPublishedStatus(PagePublishedStatus status)
         {
-            return Status == VersionStatus.Published && !IsDeleted;
+            return Status == VersionStatus.Published && !IsDeleted
+                && (status == PagePublishedStatus.PublishedIgnoreStopPublish || StopPublish == null || StopPublish > DateTime.Now);
         }
 
         public AccessControlList GetSecurityDescriptor()

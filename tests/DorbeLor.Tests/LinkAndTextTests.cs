@@ -83,6 +83,7 @@ namespace DorbeLor.Tests
             Assert.Equal("Hello wor [more]", HtmlStringHelper.StripHtml(html, 9, " [more]"));
             Assert.Equal("Hello wor...", new XhtmlString(html).StripHtml(9));
             Assert.Equal(string.Empty, HtmlStringHelper.StripHtml(null));
+            Assert.Equal(string.Empty, ((XhtmlString)null).StripHtml());
         }
 
         [Fact]

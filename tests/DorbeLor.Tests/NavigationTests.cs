@@ -36,7 +36,7 @@ namespace DorbeLor.Tests
         }
 
         [Fact]
-        public void BreadcrumbRunsFromTheTopAndHoldsAtMostMaxParentsLinks()
+        public void BreadcrumbRunsFromTheTopSkipsHiddenPagesAndHoldsAtMostMaxParentsLinks()
         {
             Tree();
             var html = Site.Html(_article);
@@ -45,6 +45,9 @@ namespace DorbeLor.Tests
             Assert.Equal(new[] { "Start", "News" }, html.GetBreadcrumbNavigation().Select(l => l.Page.PageName));
             Assert.Equal(new[] { "News" }, html.GetBreadcrumbNavigation(false, 1).Select(l => l.Page.PageName));
             Assert.True(html.GetBreadcrumbNavigation(true).Last().IsLast);
+            var archive = Site.Save(new ContentPage { VisibleInMenu = false }, _news.PageLink, "Archive");
+            var old = Site.Save(new ContentPage(), archive.PageLink, "Old");
+            Assert.Equal(new[] { "Start", "News", "Old" }, Site.Html(old).GetBreadcrumbNavigation(true).Select(l => l.Page.PageName));
         }
 
         [Fact]
@@ -78,6 +81,9 @@ namespace DorbeLor.Tests
             Assert.False(visible(locked));
             Assert.False(visible(repository.Get<PageData>(ContentReference.WasteBasket)));
             Assert.False(visible(new PageData { PageLink = _about.PageLink, Status = VersionStatus.Published }));
+            var expired = repository.Get<ContentPage>(_news.PageLink);
+            expired.StopPublish = System.DateTime.Now.AddDays(-1);
+            Assert.False(visible(expired));
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace DorbeLor.Core.Extensions.Html
             selectedNode = selectedNode
                            ?? contentLoader.Get<IContent>(htmlHelper.ViewContext.RequestContext.GetContentLink(), languageSelector);
 
-            // The filter is resolved here but never applied to the breadcrumb items below.
+            // Ancestors the filter turns down are left out of the breadcrumb.
             displayWhen = displayWhen ?? htmlHelper.VisibleToVisitor();
 
             // Zero means no limit.
@@ -67,8 +67,9 @@ namespace DorbeLor.Core.Extensions.Html
                    && selectedNode.ContentLink != ContentReference.RootPage
                    && !ContentReference.IsNullOrEmpty(parent.ParentLink))
             {
-                // Index 0 is the selected node itself, skipped unless includeCurrent is set.
-                if (index > 0 || includeCurrent)
+                // Index 0 is the selected node itself, skipped unless includeCurrent is set; the
+                // ancestors above it are shown only when displayWhen allows.
+                if (index == 0 ? includeCurrent : displayWhen(parent))
                 {
                     // Links are collected from the current page upwards, so the first link added
                     // is the one closest to the current page; it is marked IsLast because it ends
