@@ -251,5 +251,17 @@ namespace EPiServer.DataAnnotations
 
         public string Path { get; private set; }
     }
+
+    /// <summary>The property type that stores a model property.</summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class BackingTypeAttribute : Attribute
+    {
+        public BackingTypeAttribute(Type backingType)
+        {
+            BackingType = backingType;
+        }
+
+        public Type BackingType { get; private set; }
+    }
 }
 //eof

@@ -21,6 +21,9 @@ namespace DorbeLor.Tests
             Assert.Null(rules.Find("/docs/guide/intro", true));
             Assert.Equal("/store", rules.Find("/shop/cart").NewUrl);
             Assert.True(rules.Contains("/OLD"));
+
+            rules[0] = new CustomRedirect("/old", "/newer");
+            Assert.Equal("/newer", rules.Find("/old").NewUrl);
         }
 
         [Fact]

@@ -88,6 +88,11 @@ namespace DorbeLor.Tests
             Assert.Equal(new[] { "News" }, Names(new PageDataCollection(children).Filter(new FilterExcludeCurrentPage())));
         }
 
+        public class NamedContentPagePartial : DorbeLor.Core.Base.Controllers.CoreBasePagePartialController<ContentPage> { }
+
+        /// <summary>A partial controller whose content type comes from a base class further up.</summary>
+        public class DerivedContentPagePartial : NamedContentPagePartial { }
+
         [Fact]
         public void CanRenderFilterKeepsPagesThatHaveAPartialTemplate()
         {
@@ -110,18 +115,20 @@ namespace DorbeLor.Tests
         }
 
         [Fact]
-        public void RandomFilterKeepsEveryPageAndCanPutAnyFirst()
+        public void RandomFilterKeepsEveryPageAndGivesEveryOrderAlike()
         {
-            var firsts = new System.Collections.Generic.HashSet<string>();
-            for (int i = 0; i < 200; i++)
+            var orders = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 2400; i++)
             {
                 var pages = Pages(new PageData { PageName = "a" }, new PageData { PageName = "b" }, new PageData { PageName = "c" }).Filter(new FilterRandom());
                 Assert.Equal(new[] { "a", "b", "c" }, Names(pages).OrderBy(n => n));
-                firsts.Add(pages[0].PageName);
+                orders.Add(string.Concat(Names(pages)));
                 System.Threading.Thread.Sleep(1);
             }
 
-            Assert.Equal(3, firsts.Count);
+            var counts = orders.GroupBy(o => o).Select(g => g.Count()).ToList();
+            Assert.Equal(6, counts.Count);
+            Assert.All(counts, count => Assert.InRange(count, 330, 470));
         }
     }
 }

@@ -6,6 +6,7 @@ using DorbeLor.Core.CustomProperties.EditorDescriptors;
 using DorbeLor.Core.CustomProperties.EnumSelector;
 using DorbeLor.Example.Models;
 using EPiServer.Core;
+using EPiServer.DataAnnotations;
 using EPiServer.Shell.ObjectEditing;
 using Newtonsoft.Json;
 using Xunit;
@@ -86,6 +87,14 @@ namespace DorbeLor.Tests
             new EnumMultiEditorDescriptor().ModifyMetadata(metadata, new Attribute[0]);
             Assert.Equal("epi.cms.contentediting.editors.CheckBoxListEditor", metadata.ClientEditingClass);
             Assert.Equal(new[] { "Two-", "Four$", "Five*" }, new EnumSelectionFactory().GetSelections(metadata).Cast<SelectItem>().Select(i => i.Text));
+            var days = new EnumSelectionFactory().GetSelections(new ExtendedMetadata(typeof(DaysModel), typeof(string), "Days"));
+            Assert.Equal(Enum.GetNames(typeof(DayOfWeek)), days.Cast<SelectItem>().Select(i => i.Value));
+        }
+
+        private class DaysModel
+        {
+            [BackingType(typeof(PropertyMultiEnumSelectorBase<DayOfWeek>))]
+            public string Days { get; set; }
         }
 
         [Fact]
@@ -109,27 +118,29 @@ namespace DorbeLor.Tests
         [Fact]
         public void MultiSelectorControlTicksTheStoredMembersAndWritesTheTickedBack()
         {
-            var property = new PropertyMultiEnumSelectorBase<ExampleEnum> { Value = "Two,Five" };
+            var property = new PropertyMultiEnumSelectorBase<ExampleEnum> { Value = "One,Two,Five" };
             var control = (MultiEnumSelectorControl<ExampleEnum>)property.CreatePropertyControl();
             control.PropertyData = property;
 
             control.CreateEditControls();
             var boxes = (CheckBoxList)control.Controls[0];
-            Assert.Equal(new[] { "Two-", "Four$", "Five*" }, Texts(boxes.Items));
-            Assert.Equal(new[] { "Two", "Five" }, boxes.Items.Cast<ListItem>().Where(i => i.Selected).Select(i => i.Value));
+            Assert.Equal(new[] { "One! (Hidden)", "Two-", "Four$", "Five*" }, Texts(boxes.Items));
+            Assert.False(boxes.Items[0].Enabled);
+            Assert.Equal(new[] { "One", "Two", "Five" }, boxes.Items.Cast<ListItem>().Where(i => i.Selected).Select(i => i.Value));
 
-            boxes.Items[0].Selected = false;
-            boxes.Items[1].Selected = true;
+            boxes.Items[1].Selected = false;
+            boxes.Items[2].Selected = true;
             control.ApplyEditChanges();
-            Assert.Equal("Four,Five", property.SaveData(null));
+            Assert.Equal("One,Four,Five", property.SaveData(null));
         }
 
         [Fact]
-        public void JsonConverterWritesTheSelectionAsItsText()
+        public void JsonConverterWritesAndReadsTheSelectionAsItsText()
         {
             var converter = new SelectedEnumStringConverter();
 
             Assert.Equal("\"Two,Four\"", JsonConvert.SerializeObject(SelectedEnumCollection<ExampleEnum>.Parse("Two,Four"), converter));
+            Assert.Equal("Two,Four", JsonConvert.DeserializeObject<SelectedEnumCollection<ExampleEnum>>("\"Two,Four\"", converter).ToString());
             Assert.True(converter.CanConvert(typeof(SelectedEnumCollection<ExampleEnum>)));
             Assert.False(converter.CanConvert(typeof(string)));
         }

@@ -40,6 +40,8 @@ namespace DorbeLor.Tests
             var titled = new ContentPage { PageName = "New page", MainTitle = "Contact us", ParentLink = ContentReference.RootPage };
             var spaced = new ContentPage { PageName = "  Careers  ", ParentLink = ContentReference.RootPage };
             var draft = new ContentPage { PageName = "  Draft  ", ParentLink = ContentReference.RootPage };
+            var untitled = new ContentPage { PageName = "New page", ParentLink = ContentReference.RootPage };
+            repository.Save(untitled, SaveAction.Save);
             repository.Save(titled, SaveAction.Save);
             repository.Save(spaced, SaveAction.Publish);
             repository.Save(draft, SaveAction.Save);
@@ -47,6 +49,7 @@ namespace DorbeLor.Tests
             Assert.Equal("Contact us", repository.Get<PageData>(titled.PageLink).PageName);
             Assert.Equal("Careers", repository.Get<PageData>(spaced.PageLink).PageName);
             Assert.Equal("  Draft  ", repository.Get<PageData>(draft.PageLink).PageName);
+            Assert.Equal("New page", repository.Get<PageData>(untitled.PageLink).PageName);
         }
 
         [Fact]

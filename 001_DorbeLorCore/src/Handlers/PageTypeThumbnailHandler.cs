@@ -109,8 +109,17 @@ namespace DorbeLor.Core.Handlers {
             builder.Path = page.LinkURL;
             context.Response.ContentType = "image/jpeg";
             wst = WebPageThumbnail.GetWebSiteThumbnail(builder.ToString(), nWidth, nHeight, outWidth, outHeight);
-            wst.GetThumbnailImage(outWidth, outHeight, null, IntPtr.Zero).Save(context.Response.OutputStream, System.Drawing.Imaging.ImageFormat.Jpeg);
-            wst.Dispose();
+            try
+            {
+                using (Image thumbnail = wst.GetThumbnailImage(outWidth, outHeight, null, IntPtr.Zero))
+                {
+                    thumbnail.Save(context.Response.OutputStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
+            }
+            finally
+            {
+                wst.Dispose();
+            }
         }//eof method 
 
         /// <summary>

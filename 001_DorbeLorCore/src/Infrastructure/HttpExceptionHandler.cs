@@ -131,12 +131,11 @@ namespace DorbeLor.Core.Infrastructure
             // A null or empty url leaves the response untouched.
             if (!string.IsNullOrEmpty(url)) //if error page is set
             {
-                //if virtual path (~/) then convert to absolute physical path
+                //if virtual path (~/) then convert to the site-relative path, which the block below
+                //turns into an absolute url
                 if (url.StartsWith("~/"))
                 {
-                    // MapPath returns a physical path, which does not start with '/', so the block
-                    // below does not apply to it.
-                    url = HttpContext.Current.Server.MapPath(url);
+                    url = VirtualPathUtility.ToAbsolute(url);
                 }
 
                 //if url starts with '/' then relative web path so convert to url from current request to enable function

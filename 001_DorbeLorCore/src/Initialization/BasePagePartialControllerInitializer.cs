@@ -14,7 +14,7 @@ namespace DorbeLor.Core.Initialization
 {
     /// <summary>
     /// Registers each non-generic class implementing IBasePagePartialController as a partial view
-    /// template for the content type given as its base class's first generic argument.
+    /// template for the content type given as its nearest generic base class's first generic argument.
     /// </summary>
     [InitializableModule]
     [ModuleDependency(typeof(EPiServer.ServiceLocation.ServiceContainerInitialization))]
@@ -33,10 +33,11 @@ namespace DorbeLor.Core.Initialization
             var types = FindAllInterfaceTypes<IBasePagePartialController>().Where(t => !t.IsGenericType && t.IsClass);
             foreach (var customType in types)
             {
-                // Only classes whose BaseType is generic work here: First throws when the base
-                // class has no generic arguments.
-                if (customType.BaseType == null) continue;
-                var baseType = customType.BaseType.GetGenericArguments().First();
+                // The content type is the first generic argument of the nearest generic base class.
+                var genericBase = customType.BaseType;
+                while (genericBase != null && !genericBase.IsGenericType) genericBase = genericBase.BaseType;
+                if (genericBase == null) continue;
+                var baseType = genericBase.GetGenericArguments().First();
                 var customTemplate = new TemplateModel()
                 {
                     Name = customType.Name,

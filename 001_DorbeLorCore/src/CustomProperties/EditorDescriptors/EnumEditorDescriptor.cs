@@ -1,5 +1,8 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using DorbeLor.Core.CustomProperties.EnumSelector;
+using EPiServer.DataAnnotations;
 using EPiServer.Shell.ObjectEditing;
 using EPiServer.Shell.ObjectEditing.EditorDescriptors;
 
@@ -47,11 +50,12 @@ namespace DorbeLor.Core.CustomProperties.EditorDescriptors
         /// </summary>
         public IEnumerable<ISelectItem> GetSelections(ExtendedMetadata metadata)
         {
-            // The list always comes from ExampleEnum, whatever enum the property is declared with,
-            // and removed members are already filtered out here.
-            var options = EnumHelper.GetEnumCollectionFromEnum<ExampleEnum>(true);
+            // The list comes from the enum of the property's backing type, such as
+            // PropertyEnumSelectorBase<ExampleEnum>, and removed members are already filtered out here.
+            var options = (IEnumerable)typeof(EnumHelper).GetMethod("GetEnumCollectionFromEnum")
+                .MakeGenericMethod(GetEnumType(metadata)).Invoke(null, new object[] { true });
             var list = new List<SelectItem>();
-            foreach (var option in options)
+            foreach (dynamic option in options)
             {
                 var item = new SelectItem {Value = option.Value.ToString(), Text = option.Value.ToString()};
 
@@ -71,6 +75,20 @@ namespace DorbeLor.Core.CustomProperties.EditorDescriptors
             }
 
             return list;
+        }
+
+        /// <summary>
+        /// The type argument of the PropertyEnumSelectorBase that backs the property; ExampleEnum when
+        /// the property names no backing type.
+        /// </summary>
+        private static System.Type GetEnumType(ExtendedMetadata metadata)
+        {
+            var property = metadata.ContainerType == null ? null : metadata.ContainerType.GetProperty(metadata.PropertyName);
+            var backing = property == null ? null : property.GetCustomAttributes(typeof(BackingTypeAttribute), true).OfType<BackingTypeAttribute>().FirstOrDefault();
+            var type = backing == null ? null : backing.BackingType;
+            while (type != null && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(EnumSelector.PropertyEnumSelectorBase<>)))
+                type = type.BaseType;
+            return type == null ? typeof(ExampleEnum) : type.GetGenericArguments()[0];
         }
     }
 }

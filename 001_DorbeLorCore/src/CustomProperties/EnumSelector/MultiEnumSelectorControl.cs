@@ -77,17 +77,15 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector
                     listItem.Text = option.Attributes.DisplayName;
             }
 
-            // Hidden members get disabled text but are never added to the list, so they cannot be
-            // shown or kept ticked here.
+            // Hidden members stay in the list, disabled and marked " (Hidden)", so a stored hidden
+            // member keeps its tick.
             if (option.Attributes != null && option.Attributes.Hidden)
             {
                 listItem.Enabled = false;
                 listItem.Text += " (Hidden)";
             }
-            else
-            {
-                _Checkboxes.Items.Add(listItem);
-            }
+
+            _Checkboxes.Items.Add(listItem);
         }
 
         /// <summary>

@@ -33,9 +33,10 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector
         /// <returns></returns>
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            // Returns the string form of existingValue and ignores the reader, so a null existing
-            // value throws.
-            return existingValue.ToString();
+            // Parses the string the reader holds, the form WriteJson writes, into the collection type
+            // asked for; a JSON null gives null.
+            if (reader.TokenType == JsonToken.Null) return null;
+            return objectType.GetMethod("Parse").Invoke(null, new object[] { reader.Value.ToString() });
         }
 
         /// <summary>

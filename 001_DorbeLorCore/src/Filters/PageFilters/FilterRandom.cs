@@ -31,8 +31,9 @@ namespace DorbeLor.Core.Filters.PageFilters {
             // Note that i is incremental as we want to insert at the 
             // position we are pulling the value from.
             for (int i = 0, rand; i <= max_count; i++) {
-                // select the random index
-                rand = random.Next(max_count + 1);
+                // select the random index among the pages not yet placed, so every order is
+                // equally likely
+                rand = random.Next(i, max_count + 1);
 
                 // switch the values at each location
                 var page = pages[rand];

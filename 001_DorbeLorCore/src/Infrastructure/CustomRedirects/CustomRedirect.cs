@@ -126,7 +126,7 @@ namespace DorbeLor.Core.Infrastructure.CustomRedirects
         [DataMember]
         public string NewUrl
         {
-            get { return _newUrl.ToLower(); }
+            get { return _newUrl; }
             set { _newUrl = value; }
         }
 

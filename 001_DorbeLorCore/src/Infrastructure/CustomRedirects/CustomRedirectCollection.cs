@@ -47,10 +47,23 @@ namespace DorbeLor.Core.Infrastructure.CustomRedirects
 
         public void Remove(CustomRedirect customRedirect)
         {
-            // The lookup entry for this old URL is removed even when it pointed to a different
-            // rule with the same old URL.
-            _quickLookupTable.Remove(customRedirect.OldUrl);
+            // Another rule with the same old URL, if one is left, takes over the lookup entry.
             List.Remove(customRedirect);
+            UpdateLookup(customRedirect.OldUrl);
+        }
+
+        /// <summary>
+        /// Points the lookup entry for the old URL at the first rule in the list with that URL, or
+        /// removes it when none is left.
+        /// </summary>
+        private void UpdateLookup(string oldUrl)
+        {
+            _quickLookupTable.Remove(oldUrl);
+            foreach (CustomRedirect customRedirect in List)
+            {
+                if (!_quickLookupTable.Contains(oldUrl) && customRedirect.OldUrl == oldUrl)
+                    _quickLookupTable.Add(oldUrl, customRedirect);
+            }
         }
 
         public CustomRedirect Find(string oldUrl)
@@ -121,9 +134,12 @@ namespace DorbeLor.Core.Infrastructure.CustomRedirects
             }
             set
             {
-                // Setting by index changes only the list, and the lookup table keeps its old
-                // entry.
+                // The lookup entries of the replaced rule's and the new rule's old URLs follow the
+                // list.
+                CustomRedirect replaced = this[index];
                 List[index] = value;
+                UpdateLookup(replaced.OldUrl);
+                UpdateLookup(value.OldUrl);
             }
         }
     }

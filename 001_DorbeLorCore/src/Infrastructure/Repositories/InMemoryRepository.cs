@@ -15,20 +15,23 @@ namespace DorbeLor.Core.Infrastructure.Repositories
     public class InMemoryRepository : IRepository
     {
         /// <summary>
-        /// Static and unsynchronised: concurrent first access to a new type can race on Add, and
-        /// the key-check then Add is not atomic.
+        /// Static and shared by every request: the dictionary and each list are locked while they
+        /// change.
         /// </summary>
         public static Dictionary<Type, object> _collection = new Dictionary<Type, object>();
         public List<TEntity> GetCollection<TEntity>() where TEntity : class
         {
-            // Creates the list on first use, so reads of an unknown type return an empty
-            // collection instead of failing.
-            if (!_collection.ContainsKey(typeof(TEntity)))
+            lock (_collection)
             {
-                _collection.Add(typeof(TEntity), new List<TEntity>());
-            }
+                // Creates the list on first use, so reads of an unknown type return an empty
+                // collection instead of failing.
+                if (!_collection.ContainsKey(typeof(TEntity)))
+                {
+                    _collection.Add(typeof(TEntity), new List<TEntity>());
+                }
 
-            return _collection[typeof(TEntity)] as List<TEntity>;
+                return _collection[typeof(TEntity)] as List<TEntity>;
+            }
         }
 
         /// <summary>
@@ -37,12 +40,15 @@ namespace DorbeLor.Core.Infrastructure.Repositories
         /// </summary>
         public void SetCollection<TEntity>(List<TEntity> collection) where TEntity : class
         {
-            if (!_collection.ContainsKey(typeof(TEntity)))
+            lock (_collection)
             {
-                _collection.Add(typeof(TEntity), collection);
-            } else
-            {
-                _collection[typeof(TEntity)] = collection;
+                if (!_collection.ContainsKey(typeof(TEntity)))
+                {
+                    _collection.Add(typeof(TEntity), collection);
+                } else
+                {
+                    _collection[typeof(TEntity)] = collection;
+                }
             }
         }
 
@@ -75,13 +81,15 @@ namespace DorbeLor.Core.Infrastructure.Repositories
 
         public void Add<TEntity>(TEntity entity) where TEntity : class
         {
-            GetCollection<TEntity>().Add(entity);
+            var collection = GetCollection<TEntity>();
+            lock (collection) collection.Add(entity);
         }
 
         public void Delete<TEntity>(TEntity entity) where TEntity : class
         {
             // Removes the first item equal to entity; missing items are ignored.
-            GetCollection<TEntity>().Remove(entity);
+            var collection = GetCollection<TEntity>();
+            lock (collection) collection.Remove(entity);
         }
 
         public void Attach<TEntity>(TEntity entity) where TEntity : class

@@ -31,7 +31,7 @@ namespace DorbeLor.Core.Plugins.Events
         {
             if (content.Name == "New block" || content.Name == "New page")
             {
-                if (content is IMainTitle)
+                if (content is IMainTitle && !string.IsNullOrWhiteSpace((content as IMainTitle).MainTitle))
                 {
                     content.Name = (content as IMainTitle).MainTitle;
                 }

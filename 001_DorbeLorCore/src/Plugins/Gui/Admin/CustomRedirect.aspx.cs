@@ -165,7 +165,7 @@ namespace DorbeLor.Core.Plugins.Gui.Admin
             if (Request["edit"] != null && Request["oldurl"] != null)
             {
                 CustomRedirectHandler handler = CustomRedirectHandler.Current;
-                CustomRedirect editItem = handler.CustomRedirects.Find(Server.UrlDecode(Request["oldurl"]), true);
+                CustomRedirect editItem = handler.CustomRedirects.Find(Request["oldurl"], true);
                 if (editItem != null)
                 {
                     txtOldUrl.Text = editItem.OldUrl;
@@ -192,11 +192,11 @@ namespace DorbeLor.Core.Plugins.Gui.Admin
             if (Request["delete"] != null && Request["oldurl"] != null)
             {
                 CustomRedirectHandler handler = CustomRedirectHandler.Current;
-                CustomRedirect editItem = handler.CustomRedirects.Find(Server.UrlDecode(Request["oldurl"]), true);
+                CustomRedirect editItem = handler.CustomRedirects.Find(Request["oldurl"], true);
                 if (editItem != null)
                 {
                     CustomRedirectsDataStoreHandler ds = new CustomRedirectsDataStoreHandler();
-                    ds.DeleteCustomRedirect(Server.UrlDecode(Request["oldurl"]));
+                    ds.DeleteCustomRedirect(Request["oldurl"]);
 
                 }
 
