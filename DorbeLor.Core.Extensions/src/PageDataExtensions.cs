@@ -69,13 +69,13 @@ namespace DorbeLor.Core.Extensions
         {
             // The first version in the list that is published or previously published is chosen,
             // so the result depends on the order PageVersion.List returns.
-            var versions =
+            var version =
                 PageVersion.List(pageRef)
                            .FirstOrDefault(pv => pv.Status == VersionStatus.Published || pv.Status == VersionStatus.PreviouslyPublished);
 
             var contentRepository = ServiceLocator.Current.GetInstance<IContentRepository>();
-            return versions != null
-                       ? contentRepository.Get<PageData>(versions.ID, LanguageSelector.AutoDetect(true))
+            return version != null
+                       ? contentRepository.Get<PageData>(version.ID, LanguageSelector.AutoDetect(true))
                        : null;
         }
 

@@ -97,9 +97,9 @@ namespace DorbeLor.Core.Handlers {
 
 
         private void WriteThumbnail(PageData page, HttpContext context) {
-            Bitmap wst = null;
-            int nWidth = Configuration.Core.Handlers.PageTypeThumbnailHandler.BrowserWidth;
-            int nHeight = Configuration.Core.Handlers.PageTypeThumbnailHandler.BrowserHeight;
+            Bitmap webSiteThumbnail = null;
+            int browserWidth = Configuration.Core.Handlers.PageTypeThumbnailHandler.BrowserWidth;
+            int browserHeight = Configuration.Core.Handlers.PageTypeThumbnailHandler.BrowserHeight;
             // The page is rendered at the configured browser size, then scaled to a fixed 120x90.
             int outWidth = 120;
             int outHeight = 90;
@@ -108,17 +108,17 @@ namespace DorbeLor.Core.Handlers {
             UrlBuilder builder = new UrlBuilder(context.Request.Url);
             builder.Path = page.LinkURL;
             context.Response.ContentType = "image/jpeg";
-            wst = WebPageThumbnail.GetWebSiteThumbnail(builder.ToString(), nWidth, nHeight, outWidth, outHeight);
+            webSiteThumbnail = WebPageThumbnail.GetWebSiteThumbnail(builder.ToString(), browserWidth, browserHeight, outWidth, outHeight);
             try
             {
-                using (Image thumbnail = wst.GetThumbnailImage(outWidth, outHeight, null, IntPtr.Zero))
+                using (Image thumbnail = webSiteThumbnail.GetThumbnailImage(outWidth, outHeight, null, IntPtr.Zero))
                 {
                     thumbnail.Save(context.Response.OutputStream, System.Drawing.Imaging.ImageFormat.Jpeg);
                 }
             }
             finally
             {
-                wst.Dispose();
+                webSiteThumbnail.Dispose();
             }
         }//eof method 
 

@@ -28,18 +28,18 @@ namespace DorbeLor.Core.Helpers
 
             public override void ExecuteResult(ControllerContext context)
             {
-                HttpContext context1 = HttpContext.Current;
+                HttpContext httpContext = HttpContext.Current;
                 // The integrated pipeline can rerun the full request pipeline for the new URL.
                 // Classic mode cannot, so the path is rewritten and the MVC handler runs in place.
                 if (HttpRuntime.UsingIntegratedPipeline)
                 {
-                    context1.Server.TransferRequest(Url);
+                    httpContext.Server.TransferRequest(Url);
                 }
                 else
                 {
-                    context1.RewritePath(Url, false);
+                    httpContext.RewritePath(Url, false);
                     IHttpHandler httpHandler = new MvcHttpHandler();
-                    httpHandler.ProcessRequest(context1);
+                    httpHandler.ProcessRequest(httpContext);
                 }
             }
         }

@@ -122,12 +122,12 @@ namespace DorbeLor.Core.Model
             if (RightLinkWindowSize > 0)
             {
                 var end = movingWindowStart + movingWindowCount;
-                var rigthWindowStart = TotalPages - RightLinkWindowSize;
+                var rightWindowStart = TotalPages - RightLinkWindowSize;
                 var rightWindowCount = Math.Min(TotalPages - end, RightLinkWindowSize);
 
                 // When the moving window reaches the right window the two merge, and the start is
                 // recomputed so the merged run ends on the last page.
-                if (end >= rigthWindowStart)
+                if (end >= rightWindowStart)
                 {
                     movingWindowCount += rightWindowCount;
                     movingWindowStart = TotalPages - movingWindowCount;

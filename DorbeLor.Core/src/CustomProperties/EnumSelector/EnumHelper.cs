@@ -16,7 +16,7 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector
             if (typeof(T).IsEnum)
             {
                 var enumCollection = new SelectedEnumCollection<T>();
-                var enums = GetDictinaryOfEnumAndAttribute<T>();
+                var enums = GetDictionaryOfEnumAndAttribute<T>();
 
                 // Members without the attribute get Order int.MaxValue, so they sort after every
                 // member with an explicit order.
@@ -29,12 +29,12 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector
                     enums = enums.Where(x => !x.Value.Removed);
                 }
 
-                foreach (var special in enums)
+                foreach (var member in enums)
                 {
                     enumCollection.Add(new SelectedEnum<T>
                     {
-                        Attributes = special.Value,
-                        Value = (T)System.Enum.Parse(typeof(T), special.Key)
+                        Attributes = member.Value,
+                        Value = (T)System.Enum.Parse(typeof(T), member.Key)
                     });
                 }
 
@@ -44,22 +44,22 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector
             return null;
         }
 
-        private static IEnumerable<KeyValuePair<string, EnumSelectorOptionAttribute>> GetDictinaryOfEnumAndAttribute<T>()
+        private static IEnumerable<KeyValuePair<string, EnumSelectorOptionAttribute>> GetDictionaryOfEnumAndAttribute<T>()
         {
             var type = typeof(T);
-            var typebyT = new Dictionary<string, EnumSelectorOptionAttribute>();
+            var attributesByName = new Dictionary<string, EnumSelectorOptionAttribute>();
 
             // Public static fields of an enum are its members; names are unique, so Add never
             // meets a duplicate key.
-            var typeofT_Fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.GetField);
+            var fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.GetField);
 
-            foreach (var field in typeofT_Fields)
+            foreach (var field in fields)
             {
                 var attribute = GetAttributeFromField(field);
-                typebyT.Add(field.Name, attribute);
+                attributesByName.Add(field.Name, attribute);
             }
 
-            return typebyT;
+            return attributesByName;
         }
 
         private static EnumSelectorOptionAttribute GetAttributeFromEnum<T>(T resultEnum)

@@ -56,12 +56,12 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector {
                 return isModified;
             }
             set {
-                ThrowIfReadyOnly();
+                ThrowIfReadOnly();
                 isModified = value;
             }
         }
 
-        private void ThrowIfReadyOnly() {
+        private void ThrowIfReadOnly() {
             if (IsReadOnly)
                 throw new NotSupportedException("The list of keywords is read-only.");
         }
@@ -160,7 +160,7 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector {
         #region Add
 
         public void Add(SelectedEnum<T> value) {
-            ThrowIfReadyOnly();
+            ThrowIfReadOnly();
             isModified = true;
             values.Add(value);
         }

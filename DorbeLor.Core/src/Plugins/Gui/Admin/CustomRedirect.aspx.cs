@@ -46,9 +46,9 @@ namespace DorbeLor.Core.Plugins.Gui.Admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            DynamicDataStore def = DataStoreFactory.GetStore(typeof(CustomRedirect));
+            DynamicDataStore store = DataStoreFactory.GetStore(typeof(CustomRedirect));
 
-            bool result = def.StoreDefinition.ValidateAgainstMappings(typeof(CustomRedirect), false);
+            bool result = store.StoreDefinition.ValidateAgainstMappings(typeof(CustomRedirect), false);
 
             if (!IsPostBack)
             {
