@@ -34,7 +34,7 @@ namespace DorbeLor.Core.Helpers
                 // Total pages round up. For example, 25 pages at a size of 10 give 3, and an empty
                 // collection gives 0. pageSize must be nonzero here, so defaultPageSize must be
                 // above 0 when the query string has no valid size.
-                pr.TotalPages = (int)Math.Ceiling((decimal)allPages.Count / (decimal)pageSize);
+                pr.TotalPages = (int)Math.Ceiling((decimal)allPages.Count / pageSize);
             }
             return pr;
         }

@@ -59,8 +59,7 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector
         {
             // Null-like strings give an empty collection, which the constructor keeps as an empty,
             // null-reporting property.
-            SelectedEnumCollection<T> e = ParseSelectedEnumCollection(value);
-            return new PropertyEnumSelectorBase<T>(e);
+            return new PropertyEnumSelectorBase<T>(ParseSelectedEnumCollection(value));
         }
 
         /// <summary>

@@ -19,8 +19,7 @@ namespace DorbeLor.Core.CustomProperties.EnumSelector
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
             // Writes the collection as its string form, the same text SaveData stores.
-            var serializerCollection = value.ToString();
-            writer.WriteValue(serializerCollection);
+            writer.WriteValue(value.ToString());
         }
 
         /// <summary>

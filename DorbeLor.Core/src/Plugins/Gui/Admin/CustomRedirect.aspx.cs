@@ -48,7 +48,7 @@ namespace DorbeLor.Core.Plugins.Gui.Admin
         {
             DynamicDataStore store = DataStoreFactory.GetStore(typeof(CustomRedirect));
 
-            bool result = store.StoreDefinition.ValidateAgainstMappings(typeof(CustomRedirect), false);
+            store.StoreDefinition.ValidateAgainstMappings(typeof(CustomRedirect), false);
 
             if (!IsPostBack)
             {
@@ -56,7 +56,7 @@ namespace DorbeLor.Core.Plugins.Gui.Admin
                 {
                     SetupForm();
                 }
-                else if (Request["import"] != null || Request["import"] != null)
+                else if (Request["import"] != null)
                 {
                     plhImport.Visible = true;
                 }
