@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Web;
 using System.Web.Configuration;
 using EPiServer.PlugIn;
@@ -34,7 +35,7 @@ namespace DorbeLor.Core
             if (Configuration.Core.ErrorHandling.CustomErrorsEnabled && !new HttpExceptionHandler().IsUtilOrCmsRequest())
             {
                 Server.ClearError();
-                Response.StatusCode = exception is HttpException ? ((HttpException)exception).GetHttpCode() : 500;
+                Response.StatusCode = exception is HttpException ? ((HttpException)exception).GetHttpCode() : (int)HttpStatusCode.InternalServerError;
             }
         }//eof method
 

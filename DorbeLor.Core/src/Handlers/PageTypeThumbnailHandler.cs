@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Web;
 using ContentReference = EPiServer.Core.ContentReference;
 using PageData = EPiServer.Core.PageData;
@@ -92,7 +93,7 @@ namespace DorbeLor.Core.Handlers {
                     }
                 }
             }
-            context.Response.StatusCode = 404;
+            context.Response.StatusCode = (int)HttpStatusCode.NotFound;
         }//eof method
 
 

@@ -21,7 +21,7 @@ namespace DorbeLor.Core.Infrastructure
         /// Only StatusCodeIsException reads this list; HandleStatusCode acts on 404 and 500 alone.
         /// </summary>
         public static readonly List<int> ErrorHttpStatusCodes =
-                            new List<int> { 400, 404, 500 }; //MVC does not throw exceptions on 403 by default
+                            new List<int> { (int)HttpStatusCode.BadRequest, (int)HttpStatusCode.NotFound, (int)HttpStatusCode.InternalServerError }; //MVC does not throw exceptions on 403 by default
 
         public static bool StatusCodeIsException(int statusCode)
         {

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
 using System.Web;
 
 namespace DorbeLor.Core.Infrastructure.Providers
@@ -40,7 +41,7 @@ namespace DorbeLor.Core.Infrastructure.Providers
             try
             {
                 // Any non-200 code is recorded, including redirects such as 301 or 302.
-                if (context.Response.StatusCode != 200)
+                if (context.Response.StatusCode != (int)HttpStatusCode.OK)
                 {
                     LogItem httpException = new LogItem(context)
                     {
